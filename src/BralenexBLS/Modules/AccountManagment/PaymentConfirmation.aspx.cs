@@ -37,6 +37,7 @@ namespace SolsaRa.Modules.AccountManagment
                 Logger.WriteLog(string.Empty);
                 Logger.WriteLog(string.Empty);
                 Logger.WriteLog("===================== Begins Prepayment Request Processing (Update) =====================");
+                HttpContext.Current.Session["SessionId"] = session;
 
                 PaymentConfirmation obj = new PaymentConfirmation();
                 double amountWithCharge = Convert.ToDouble(topupAmount) / 0.981;

@@ -138,7 +138,7 @@ namespace SolsaRa
                     Logger.WriteLog("Method : Page_Load --> Exception Details: " + exception);
                     ShowError("Sorry, an error occurred while processing the operation", -1);
                     Session["SessionId"] = Session["3DSecureId"] = Session["respValues"] = null;
-                    HttpContext.Current.Response.Redirect("~\\Modules\\Accountmanagment\\PaymentConfirmation.aspx");
+                    HttpContext.Current.Response.Redirect("~\\Modules\\AccountManagment\\PaymentConfirmation.aspx");
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace SolsaRa
                 Logger.WriteLog("Method : DoPayment --> Exception Details: " + exception);
                 ShowError("Sorry, an error occurred while processing the operation", -1);
                 Session["SessionId"] = Session["3DSecureId"] = Session["respValues"] = null;
-                HttpContext.Current.Response.Redirect("~\\Modules\\AccountManagement\\PaymentConfirmation.aspx");
+                HttpContext.Current.Response.Redirect("~\\Modules\\AccountManagment\\PaymentConfirmation.aspx");
             }
 
             return blnResult;

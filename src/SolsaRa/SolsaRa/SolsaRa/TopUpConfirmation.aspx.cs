@@ -26,6 +26,7 @@ namespace SolsaRa
                 Logger.WriteLog(string.Empty);
                 Logger.WriteLog(string.Empty);
                 Logger.WriteLog("===================== Begins Prepayment Request Processing (Update) =====================");
+                HttpContext.Current.Session["SessionId"] = session;
                 
                 TopUpConfirmation topUp = new TopUpConfirmation();
                 blnResult = topUp.InsertPrepayment(contactID, invoiceNo, topupAmount);
