@@ -71,7 +71,7 @@ case "${1:-}" in
     test)
         build
         start
-        SOLSARA_SERVICES_LOG="$run/services.log" dotnet test "$root/tests/SolsaRa.Tests" -nologo
+        SOLSARA_SERVICES_LOG="$run/services.log" SOLSARA_SITE_LOG="$web/App_Data/SolsaRa.log" dotnet test "$root/tests/SolsaRa.Tests" -nologo
         ;;
     *)
         echo "usage: $0 start|test" >&2

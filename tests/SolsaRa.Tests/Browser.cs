@@ -20,8 +20,27 @@ namespace SolsaRa.Tests
         private const string Site = "http://127.0.0.1:8080/";
         private const string Gateway = "http://127.0.0.1:5080/api/rest/version/61/merchant/TESTSOLSARA/session";
 
-        private readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
+        private readonly CookieContainer cookies = new CookieContainer();
+        private readonly HttpClient client;
         private readonly int logMark = ServicesLog().Length;
+
+        public Browser()
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false });
+        }
+
+        /// <summary>The value of the site's session cookie that this browser holds.</summary>
+        public string SessionCookie
+        {
+            get { return cookies.GetCookies(new Uri(Site))["ASP.NET_SessionId"].Value; }
+        }
+
+        /// <summary>The site's own log (Logger.WriteLog).</summary>
+        public static string SiteLog()
+        {
+            using (var stream = new FileStream(Environment.GetEnvironmentVariable("SOLSARA_SITE_LOG"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                return new StreamReader(stream).ReadToEnd();
+        }
 
         public static string[] ServicesLog()
         {

@@ -21,6 +21,7 @@ namespace SolsaRa.Tests
             Assert.Equal(Browser.Contact, (string)prepayment["CUSTOMER_ID"]);
             Assert.Equal(Browser.Invoice, (string)prepayment["INVOICE_NO"]);
             Assert.Equal(12.5m, (decimal)prepayment["AMOUNT"]);
+            Assert.DoesNotContain(browser.SessionCookie, Browser.SiteLog());
         }
 
         [Fact]

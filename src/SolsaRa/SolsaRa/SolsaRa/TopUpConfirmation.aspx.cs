@@ -200,7 +200,7 @@ namespace SolsaRa
                     else
                     {
                         Logger.WriteLog("\nMethod : AddPrepayment -->  Successfully inserted Prepayment details");
-                        Logger.WriteLog("\nIIS SessionID :" + HttpContext.Current.Session.SessionID);
+                        Logger.WriteLog("\nIIS SessionID : [hidden]");
                         Logger.WriteLog("\nTransactionID :" + dt.Rows[0]["transaction_uuid"].ToString());
                         Logger.WriteLog("\nOrderID :" + dt.Rows[0]["reference_number"].ToString());
                         Logger.WriteLog("\namount :" + dt.Rows[0]["Amount"].ToString());
