@@ -38,14 +38,18 @@ namespace SolsaRa.Tests
         /// <summary>The site's own log (Logger.WriteLog).</summary>
         public static string SiteLog()
         {
-            using (var stream = new FileStream(Environment.GetEnvironmentVariable("SOLSARA_SITE_LOG"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                return new StreamReader(stream).ReadToEnd();
+            return ReadLog("SOLSARA_SITE_LOG");
         }
 
         public static string[] ServicesLog()
         {
-            using (var stream = new FileStream(Environment.GetEnvironmentVariable("SOLSARA_SERVICES_LOG"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                return new StreamReader(stream).ReadToEnd().Split('\n');
+            return ReadLog("SOLSARA_SERVICES_LOG").Split('\n');
+        }
+
+        private static string ReadLog(string variable)
+        {
+            using (var stream = new FileStream(Environment.GetEnvironmentVariable(variable), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                return new StreamReader(stream).ReadToEnd();
         }
 
         /// <summary>The records of that kind that the stand-ins printed since this browser was made.</summary>
