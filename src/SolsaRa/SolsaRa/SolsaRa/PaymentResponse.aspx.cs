@@ -58,7 +58,6 @@ namespace SolsaRa
             try
             {
                 Logger.WriteLog("\nMethod : BindResponse");
-                HttpContext context = HttpContext.Current;
 
                 if (Session["respValues"] != null)
                 {

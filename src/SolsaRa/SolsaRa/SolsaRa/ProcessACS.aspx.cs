@@ -24,7 +24,7 @@ namespace SolsaRa
                         {
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS) ---> Begins Pay api transaction ---------");
                             System.Data.DataTable dtPayDetails = (System.Data.DataTable)(Session["PayDetails"]);
-                            string strResponse = null; HttpContext context = HttpContext.Current;
+                            string strResponse = null;
 
                             NameValueCollection myHeaders, responseFields;
 
@@ -78,7 +78,6 @@ namespace SolsaRa
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS) ---> Process Transaction Response");
 
 
-                            responseFields = new NameValueCollection();
                             responseFields = Json.BuildNVCFromJson(strResponse);
 
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS)-->  Logging response values:");

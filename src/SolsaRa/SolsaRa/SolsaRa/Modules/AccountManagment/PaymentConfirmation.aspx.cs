@@ -40,7 +40,6 @@ namespace SolsaRa.Modules.AccountManagment
                 HttpContext.Current.Session["SessionId"] = session;
 
                 PaymentConfirmation obj = new PaymentConfirmation();
-                double amountWithCharge = Convert.ToDouble(topupAmount) / 0.981;
                 string amount = Math.Round(Convert.ToDouble(topupAmount), 3).ToString();
                 returnValue = obj.InsertPrepayment(contactID, invoiceNo, amount);
 
