@@ -26,21 +26,21 @@ namespace SolsaRa
                             System.Data.DataTable dtPayDetails = (System.Data.DataTable)(Session["PayDetails"]);
                             string strResponse = null;
 
-                            NameValueCollection myHeaders, responseFields;
+                            NameValueCollection requestFields, responseFields;
 
-                            myHeaders = new NameValueCollection();
-                            myHeaders.Add("session.id", System.Web.HttpContext.Current.Session["SessionId"].ToString());
-                            myHeaders.Add("apiOperation", "PAY");
-                            myHeaders.Add("sourceOfFunds.type", "CARD");
-                            myHeaders.Add("order.amount", dtPayDetails.Rows[0]["Amount"].ToString());
-                            myHeaders.Add("order.currency", System.Configuration.ConfigurationManager.AppSettings["CURRENCY"].ToString().Trim());
-                            myHeaders.Add("order.customerNote", dtPayDetails.Rows[0]["Email"].ToString());
-                            myHeaders.Add("order.customerReference", dtPayDetails.Rows[0]["CustomerReference"].ToString());
-                            myHeaders.Add("order.requestorName", dtPayDetails.Rows[0]["RequestorName"].ToString());
-                            myHeaders.Add("customer.email", dtPayDetails.Rows[0]["Email"].ToString());
-                            myHeaders.Add("authentication.transactionId", dtPayDetails.Rows[0]["transaction_uuid"].ToString());
-                            myHeaders.Add("transaction.reference", Guid.NewGuid().ToString());
-                            myHeaders.Add("order.reference", dtPayDetails.Rows[0]["reference_number"].ToString());
+                            requestFields = new NameValueCollection();
+                            requestFields.Add("session.id", System.Web.HttpContext.Current.Session["SessionId"].ToString());
+                            requestFields.Add("apiOperation", "PAY");
+                            requestFields.Add("sourceOfFunds.type", "CARD");
+                            requestFields.Add("order.amount", dtPayDetails.Rows[0]["Amount"].ToString());
+                            requestFields.Add("order.currency", System.Configuration.ConfigurationManager.AppSettings["CURRENCY"].ToString().Trim());
+                            requestFields.Add("order.customerNote", dtPayDetails.Rows[0]["Email"].ToString());
+                            requestFields.Add("order.customerReference", dtPayDetails.Rows[0]["CustomerReference"].ToString());
+                            requestFields.Add("order.requestorName", dtPayDetails.Rows[0]["RequestorName"].ToString());
+                            requestFields.Add("customer.email", dtPayDetails.Rows[0]["Email"].ToString());
+                            requestFields.Add("authentication.transactionId", dtPayDetails.Rows[0]["transaction_uuid"].ToString());
+                            requestFields.Add("transaction.reference", Guid.NewGuid().ToString());
+                            requestFields.Add("order.reference", dtPayDetails.Rows[0]["reference_number"].ToString());
 
                             Merchant merchant = new Merchant();
 
@@ -61,18 +61,18 @@ namespace SolsaRa
 
                             merchant.GatewayUrl = url.ToString();
 
-                            myHeaders.Remove("order.id");
-                            myHeaders.Remove("transaction.id");
+                            requestFields.Remove("order.id");
+                            requestFields.Remove("transaction.id");
 
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS)-->  Logging form data:");
-                            foreach (string item in myHeaders)
+                            foreach (string item in requestFields)
                             {
-                                Logger.WriteLog("\n" + item + " = " + HttpUtility.UrlDecode(myHeaders[item]));
+                                Logger.WriteLog("\n" + item + " = " + HttpUtility.UrlDecode(requestFields[item]));
                             }
 
                             Logger.WriteLog("\nmerchant.GatewayUrl = " + url.ToString());
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS) ---> Send Transaction");
-                            string json = Json.BuildJsonFromNVC(myHeaders);
+                            string json = Json.BuildJsonFromNVC(requestFields);
                             Connection conn = new Connection(merchant);
                             strResponse = conn.SendTransaction(json, HTTPMethods.PUT);
                             Logger.WriteLog("\nMethod : Page_Load (ProcessACS) ---> Process Transaction Response");
